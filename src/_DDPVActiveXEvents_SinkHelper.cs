@@ -1,0 +1,101 @@
+namespace DPVActiveXLib {
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// COM event sink the viewer control calls back into; one instance exists per attached .NET
+    /// handler, so at most one of its delegate fields is set and the others stay null.
+    /// </summary>
+    [ClassInterface(ClassInterfaceType.None), TypeLibType(TypeLibTypeFlags.FHidden)]
+    public sealed class _DDPVActiveXEvents_SinkHelper : _DDPVActiveXEvents
+    {
+        public _DDPVActiveXEvents_zoomChangedEventHandler m_zoomChangedDelegate;
+
+        public _DDPVActiveXEvents_pageChangedEventHandler m_pageChangedDelegate;
+
+        public _DDPVActiveXEvents_pageCountChangedEventHandler m_pageCountChangedDelegate;
+
+        public _DDPVActiveXEvents_vScrollbarChangedEventHandler m_vScrollbarChangedDelegate;
+
+        public _DDPVActiveXEvents_hScrollbarChangedEventHandler m_hScrollbarChangedDelegate;
+
+        public _DDPVActiveXEvents_FocusGainedEventHandler m_FocusGainedDelegate;
+
+        public _DDPVActiveXEvents_FocusLostEventHandler m_FocusLostDelegate;
+
+        public _DDPVActiveXEvents_pageMouseDownEventHandler m_pageMouseDownDelegate;
+
+        /// <summary>
+        /// Registration token returned by Advise; remove passes it back to Unadvise, so it must be
+        /// stored before the sink is listed.
+        /// </summary>
+        public int m_dwCookie;
+
+        /// <summary>
+        /// Every callback checks its own delegate first, because the control notifies each advised
+        /// sink of every event, including those this sink was not created for.
+        /// </summary>
+        public void zoomChanged(double a) {
+            if ((m_zoomChangedDelegate != null)) {
+                m_zoomChangedDelegate(a);
+            }
+        }
+
+        public void pageChanged(int a) {
+            if ((m_pageChangedDelegate != null)) {
+                m_pageChangedDelegate(a);
+            }
+        }
+
+        public void pageCountChanged(int a) {
+            if ((m_pageCountChangedDelegate != null)) {
+                m_pageCountChangedDelegate(a);
+            }
+        }
+
+        public void vScrollbarChanged(int a, int b) {
+            if ((m_vScrollbarChangedDelegate != null)) {
+                m_vScrollbarChangedDelegate(a, b);
+            }
+        }
+
+        public void hScrollbarChanged(int a, int b) {
+            if ((m_hScrollbarChangedDelegate != null)) {
+                m_hScrollbarChangedDelegate(a, b);
+            }
+        }
+
+        public void FocusGained(int a) {
+            if ((m_FocusGainedDelegate != null)) {
+                m_FocusGainedDelegate(a);
+            }
+        }
+
+        public void FocusLost(int a) {
+            if ((m_FocusLostDelegate != null)) {
+                m_FocusLostDelegate(a);
+            }
+        }
+
+        public void pageMouseDown(int a, double b, double c) {
+            if ((m_pageMouseDownDelegate != null)) {
+                m_pageMouseDownDelegate(a, b, c);
+            }
+        }
+
+        /// <summary>
+        /// Starts unregistered with no handler; the provider assigns the cookie and exactly one
+        /// delegate after Advise succeeds.
+        /// </summary>
+        internal _DDPVActiveXEvents_SinkHelper() {
+            m_dwCookie = 0;
+            m_zoomChangedDelegate = null;
+            m_pageChangedDelegate = null;
+            m_pageCountChangedDelegate = null;
+            m_vScrollbarChangedDelegate = null;
+            m_hScrollbarChangedDelegate = null;
+            m_FocusGainedDelegate = null;
+            m_FocusLostDelegate = null;
+            m_pageMouseDownDelegate = null;
+        }
+    }
+}
