@@ -70,4 +70,24 @@ namespace DPVActiveXLib
   
   [System.Runtime.InteropServices.ComVisibleAttribute(false)]
   public delegate void _DDPVActiveXEvents_pageMouseDownEventHandler(int pageNum, double XPos, double YPos);
+  
+  [System.Runtime.InteropServices.ComEventInterfaceAttribute(typeof(_DDPVActiveXEvents), typeof(_DDPVActiveXEvents_EventProvider))]
+  public interface _DDPVActiveXEvents_Event
+  {
+    event _DDPVActiveXEvents_zoomChangedEventHandler zoomChanged;
+    
+    event _DDPVActiveXEvents_pageChangedEventHandler pageChanged;
+    
+    event _DDPVActiveXEvents_pageCountChangedEventHandler pageCountChanged;
+    
+    event _DDPVActiveXEvents_vScrollbarChangedEventHandler vScrollbarChanged;
+    
+    event _DDPVActiveXEvents_hScrollbarChangedEventHandler hScrollbarChanged;
+    
+    event _DDPVActiveXEvents_FocusGainedEventHandler FocusGained;
+    
+    event _DDPVActiveXEvents_FocusLostEventHandler FocusLost;
+    
+    event _DDPVActiveXEvents_pageMouseDownEventHandler pageMouseDown;
+  }
 }
