@@ -34,51 +34,51 @@ namespace DPVActiveXLib {
         /// Every callback checks its own delegate first, because the control notifies each advised
         /// sink of every event, including those this sink was not created for.
         /// </summary>
-        public void zoomChanged(double a) {
+        public void zoomChanged(double zoom) {
             if ((m_zoomChangedDelegate != null)) {
-                m_zoomChangedDelegate(a);
+                m_zoomChangedDelegate(zoom);
             }
         }
 
-        public void pageChanged(int a) {
+        public void pageChanged(int currentPage) {
             if ((m_pageChangedDelegate != null)) {
-                m_pageChangedDelegate(a);
+                m_pageChangedDelegate(currentPage);
             }
         }
 
-        public void pageCountChanged(int a) {
+        public void pageCountChanged(int PageCount) {
             if ((m_pageCountChangedDelegate != null)) {
-                m_pageCountChangedDelegate(a);
+                m_pageCountChangedDelegate(PageCount);
             }
         }
 
-        public void vScrollbarChanged(int a, int b) {
+        public void vScrollbarChanged(int max, int value) {
             if ((m_vScrollbarChangedDelegate != null)) {
-                m_vScrollbarChangedDelegate(a, b);
+                m_vScrollbarChangedDelegate(max, value);
             }
         }
 
-        public void hScrollbarChanged(int a, int b) {
+        public void hScrollbarChanged(int max, int value) {
             if ((m_hScrollbarChangedDelegate != null)) {
-                m_hScrollbarChangedDelegate(a, b);
+                m_hScrollbarChangedDelegate(max, value);
             }
         }
 
-        public void FocusGained(int a) {
+        public void FocusGained(int pOldWnd) {
             if ((m_FocusGainedDelegate != null)) {
-                m_FocusGainedDelegate(a);
+                m_FocusGainedDelegate(pOldWnd);
             }
         }
 
-        public void FocusLost(int a) {
+        public void FocusLost(int pNewWnd) {
             if ((m_FocusLostDelegate != null)) {
-                m_FocusLostDelegate(a);
+                m_FocusLostDelegate(pNewWnd);
             }
         }
 
-        public void pageMouseDown(int a, double b, double c) {
+        public void pageMouseDown(int pageNum, double XPos, double YPos) {
             if ((m_pageMouseDownDelegate != null)) {
-                m_pageMouseDownDelegate(a, b, c);
+                m_pageMouseDownDelegate(pageNum, XPos, YPos);
             }
         }
 
