@@ -25,28 +25,10 @@ namespace DPVActiveXLib {
         /// identifies the outgoing event interface the control exposes.
         /// </summary>
         private void Init() {
-            IConnectionPoint tmpConnectionPoint = null;
-            Guid CPGUID = new Guid(new Byte[] {
-                        69,
-                        229,
-                        211,
-                        84,
-                        242,
-                        186,
-                        18,
-                        67,
-                        163,
-                        186,
-                        244,
-                        147,
-                        249,
-                        177,
-                        41,
-                        87});
+            Guid CPGUID = typeof(_DDPVActiveXEvents).GUID;
             // The point is fetched again each time, so handlers added after a full teardown
             // register with a new connection point instead of the released one.
-            m_ConnectionPointContainer.FindConnectionPoint(ref CPGUID, out tmpConnectionPoint);
-            m_ConnectionPoint = ((IConnectionPoint)(tmpConnectionPoint));
+            m_ConnectionPointContainer.FindConnectionPoint(ref CPGUID, out m_ConnectionPoint);
             // A fresh empty list replaces the one cleared by the final remove; existing sinks are
             // never carried over.
             m_aEventSinkHelpers = new ArrayList();
