@@ -10,7 +10,7 @@ namespace DPVActiveXLib
   /// silently drops or misroutes that event.
   /// </summary>
   [System.Runtime.InteropServices.ComImportAttribute()]
-  [System.Runtime.InteropServices.TypeLibTypeAttribute(((System.Int16)(4096)))]
+  [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable)]
   [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
   [System.Runtime.InteropServices.GuidAttribute("54D3E545-BAF2-4312-A3BA-F493F9B12957")]
   public interface _DDPVActiveXEvents
